@@ -8,7 +8,7 @@ public class LevelManagerScr : MonoBehaviour{
     public GameObject[] cardObj;
     public int topCard;
     public bool menuShow = true;
-    public string viewType = "single";
+    public string viewType = "Single";
     public int nCards = 1;
     public bool mouseIsDown;
     private float initX;
@@ -86,6 +86,7 @@ public class LevelManagerScr : MonoBehaviour{
             cardObj[3]=cardObjOrig[3];
             cardObj[4]=cardObjOrig[4];
             cardObj[5]=cardObjOrig[5];
+            topCard=0;
     }
     
     void CheckHit(float xCoord, float yCoord){
