@@ -39,7 +39,6 @@ namespace UnityEngine {
 
         // Runs a coroutine up to its next yield; a WaitForSeconds holds it for that much game time.
         internal static void Step(Routine r) {
-            if (!routines.Contains(r)) routines.Add(r);
             if (!r.body.MoveNext()) r.done = true;
             else r.until = frame + (int)System.Math.Round(((r.body.Current as WaitForSeconds)?.seconds ?? 0) / Time.deltaTime);
         }

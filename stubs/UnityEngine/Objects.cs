@@ -71,8 +71,11 @@ namespace UnityEngine {
     public class MonoBehaviour : Component {
         internal bool started;
 
-        public void StartCoroutine(string methodName) =>
-            Engine.Step(new Engine.Routine { owner = this, name = methodName, body = (IEnumerator)Engine.Call(this, methodName) });
+        public void StartCoroutine(string methodName) {
+            var r = new Engine.Routine { owner = this, name = methodName, body = (IEnumerator)Engine.Call(this, methodName) };
+            Engine.routines.Add(r);
+            Engine.Step(r);
+        }
 
         public void StopCoroutine(string methodName) {
             foreach (var r in Engine.routines.Where(r => r.owner == this && r.name == methodName)) r.done = true;
