@@ -55,7 +55,7 @@ public class LevelManagerScr : MonoBehaviour{
 	void Start () {
         proStr = "\nCard Size and Rotate features are limited to "+unproTime+" secs. Buy Digital AR cards for ps vita s+ edition for unlimited time on these features, AdFree and to help us develop more free stuff. Thank you";
 
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         CheckHd();
         InitCardObj();
         InitPlaceCards(1);
