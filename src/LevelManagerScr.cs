@@ -121,9 +121,9 @@ public class LevelManagerScr : MonoBehaviour{
         if(viewType=="Single"){
             if(Input.touchCount>0){
                 if(Input.GetTouch(0).phase==TouchPhase.Moved){
-                    Vector2 trash = Input.GetTouch(0).deltaPosition;
-                    deltaX = 1*trash.x;
-                    deltaY = trash.y;
+                    Vector2 touchDelta = Input.GetTouch(0).deltaPosition;
+                    deltaX = 1*touchDelta.x;
+                    deltaY = touchDelta.y;
                     if(viewType=="Single"){
                        cardObj[0].transform.Translate(Vector3.right*Time.deltaTime*movSpeed*deltaX, Space.World);
                     }
@@ -140,9 +140,9 @@ public class LevelManagerScr : MonoBehaviour{
                     }
                     StartCoroutine("ShowMenu");
                     mouseIsDown = true;
-                    Vector2 trash = Input.GetTouch(0).position;
-                    initX = trash.x;
-                    initY = trash.y;
+                    Vector2 touchPos = Input.GetTouch(0).position;
+                    initX = touchPos.x;
+                    initY = touchPos.y;
                 }
             }
             
@@ -161,9 +161,9 @@ public class LevelManagerScr : MonoBehaviour{
         }else{
              if(Input.touchCount>0){
                 if(Input.GetTouch(0).phase==TouchPhase.Moved){
-                    Vector2 trash = Input.GetTouch(0).deltaPosition;
-                    deltaX = 1*trash.x;
-                    deltaY = 1*trash.y;
+                    Vector2 touchDelta = Input.GetTouch(0).deltaPosition;
+                    deltaX = 1*touchDelta.x;
+                    deltaY = 1*touchDelta.y;
 			                OnPickMoveX(Time.deltaTime*movSpeed*deltaX);
         			        OnPickMoveY(Time.deltaTime*movSpeed*deltaY);
                     initX = lastX;
@@ -178,9 +178,9 @@ public class LevelManagerScr : MonoBehaviour{
                     }
                     StartCoroutine("ShowMenu");
                     mouseIsDown = true;
-                    Vector2 trash = Input.GetTouch(0).position;
-                    initX = trash.x;
-                    initY = trash.y;
+                    Vector2 touchPos = Input.GetTouch(0).position;
+                    initX = touchPos.x;
+                    initY = touchPos.y;
                     CheckHit(initX, initY);
                 }
             }
