@@ -122,7 +122,7 @@ public class LevelManagerScr : MonoBehaviour{
             if(Input.touchCount>0){
                 if(Input.GetTouch(0).phase==TouchPhase.Moved){
                     Vector2 touchDelta = Input.GetTouch(0).deltaPosition;
-                    deltaX = 1*touchDelta.x;
+                    deltaX = touchDelta.x;
                     deltaY = touchDelta.y;
                     if(viewType=="Single"){
                        cardObj[0].transform.Translate(Vector3.right*Time.deltaTime*movSpeed*deltaX, Space.World);
@@ -162,8 +162,8 @@ public class LevelManagerScr : MonoBehaviour{
              if(Input.touchCount>0){
                 if(Input.GetTouch(0).phase==TouchPhase.Moved){
                     Vector2 touchDelta = Input.GetTouch(0).deltaPosition;
-                    deltaX = 1*touchDelta.x;
-                    deltaY = 1*touchDelta.y;
+                    deltaX = touchDelta.x;
+                    deltaY = touchDelta.y;
 			                OnPickMoveX(Time.deltaTime*movSpeed*deltaX);
         			        OnPickMoveY(Time.deltaTime*movSpeed*deltaY);
                     initX = lastX;
