@@ -1,4 +1,4 @@
-// The jobs of ../shared/JOBS.md, through the scene that the example builds and the stand-in's frames.
+// What the viewer does, through the scene that the example builds and the stand-in's frames.
 // One class: the engine's state is static, so the tests run one after another.
 using System;
 using System.Collections.Generic;
@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class JobTests : IDisposable {
+public class ViewerTests : IDisposable {
     const string View = "tap 100 60", Count = "tap 270 60", Rot = "tap 380 60", Size = "tap 540 60", Exit = "tap 890 60";
     LevelManagerScr manager = Viewer.Build();
 
